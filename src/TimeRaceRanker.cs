@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+
+namespace OLib
+{
+    public class TimeRaceRanker : IRaceRanker
+    {
+        #region IRankerAlgorithm implementation
+
+        public RaceRankerType Type
+        {
+            get { return RaceRankerType.Time; }
+        }
+
+        #endregion
+
+        #region IRaceRanker implementation
+
+        public OLib.RaceRankerGrouping Grouping { get; private set; } // "Course" || "RaceReducedCategory"
+
+        public OLib.IRace Race { get; private set; }
+
+        public RaceRanking Ranking { get; private set; }
+
+        #endregion
+
+        #region TimeRaceRanker methods
+
+        public TimeRaceRanker (OLib.IRace race, RaceRankerGrouping grouping) 
+        {
+            Race = race;
+            Grouping = grouping;
+
+            if (RaceRankerType.Time == Race.RaceDefinition.Type) {
+                switch (Grouping) {
+                case RaceRankerGrouping.Course:
+                    Ranking = new RaceRanking (Sorter, Race); // tri en fcts temps coureurs
+                    Race.Competition.AllResults.Where (r => r.BadgeData.Course.Race == Race).ToList ().ForEach (r => {
+                        Ranking.Add (r.BadgeData.Course.CourseName, new RaceTimeRankingItem (r));
+                    });
+                    break;
+                case RaceRankerGrouping.RaceReducedCategory:
+                    Ranking = new RaceRanking (Sorter, Race);
+                    Race.Competition.AllResults.Where (r => r.BadgeData.Course.Race == Race).ToList ().ForEach (r => {
+                        Ranking.Add (r.Runner.RaceReducedCategory, new RaceTimeRankingItem (r));
+                    });
+                    break;
+                default:
+                    throw new NotImplementedException();
+                }
+            } else {
+                throw new NotImplementedException();
+            }
+        }
+
+        #endregion
+
+        public static int Sorter (IRankingItem a, IRankingItem b)
+        {
+            if (a.IsClassified && b.IsClassified) {
+                var r1 = (a as RaceTimeRankingItem);
+                var r2 = (b as RaceTimeRankingItem);
+                var ts1 = r1.RunningTime;
+                var ts2 = r2.RunningTime;
+                return ts1.CompareTo (ts2);
+            } else if (a.IsClassified) {
+                return -1;
+            } else {
+                return 1;
+            }
+        }
+    }
+}
