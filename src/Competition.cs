@@ -154,7 +154,7 @@ namespace OLib
 							newEntry.BirthYear = pe.Person.BirthDate.Year;
 							if (pe.Person.sexSpecified)
 							{
-								newEntry.Sex = pe.Person.sex==Sex.M ? Runner.RunnerSex.Male:Runner.RunnerSex.Female;
+								newEntry.Sex = pe.Person.sex==PersonSex.M ? Runner.RunnerSex.M:Runner.RunnerSex.F;
 							}
 							if (pe.Organisation != null)
 							{

@@ -93,10 +93,10 @@ namespace OLib
                                 runner.BirthYear = (short)reader["Naissance"];
                         }
                         if (!(reader["Sexe"] is DBNull))
-                            runner.Sex = (string)(reader["Sexe"]) == "H" ? Runner.RunnerSex.Male : Runner.RunnerSex.Female;
+                            runner.Sex = (string)(reader["Sexe"]) == "H" ? Runner.RunnerSex.M : Runner.RunnerSex.F;
                         if (!(reader["Nat"] is DBNull))
                             runner.Nationality = (string)(reader["Nat"]);
-                        if (BadgeType == BadgeReaderDefinition.Type.EMIT)
+                        if (BadgeType == BadgeReaderDefinition.Type.Emit)
                         {
                             if (!(reader["Numemit"] is DBNull))
                             {

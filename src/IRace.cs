@@ -8,6 +8,21 @@ using Siac = AxSI_Comm;
 
 namespace OLib
 {
+    public interface IRace
+    {
+        RaceDefinitionBase RaceDefinition { get; }
+        Competition Competition { get; }
+        void Clear();
+        void LoadCourseDefinitions();
+        List<CourseDefinition> GetValidCoursesList(RunnerCourseBadgeData emitData, Runner runner, bool autoDetectCourseAtFinish, out string message);
+    }
+
+    public enum RaceType { Classic, Relay, TeamClassic, Score }
+
+    public enum RaceRankerType { ClassicSequence, Points, Time }
+
+    public enum RaceRankerGrouping { Course, RaceCategory, RaceReducedCategory }
+
     public abstract class Race : IRace
     {
         public IRaceStartInfo StartInfo { get; set; }
@@ -105,7 +120,8 @@ namespace OLib
                 (rankingType == RaceRankerType.ClassicSequence && Type == RaceType.TeamClassic) ||
                 (rankingType == RaceRankerType.Points && Type == RaceType.Classic) ||
                 (rankingType == RaceRankerType.Points && Type == RaceType.Score) ||
-                (rankingType == RaceRankerType.Points && Type == RaceType.TeamClassic))
+                (rankingType == RaceRankerType.Points && Type == RaceType.TeamClassic) ||
+                (rankingType == RaceRankerType.Time && Type == RaceType.Classic))
             {
                 return true;
             }

@@ -31,7 +31,7 @@ namespace OLib
             Race = race;
             Grouping = grouping;
 
-            if (RaceRankerType.Time == Race.RaceDefinition.Type) {
+            if (Race.RaceDefinition.CanBeRankedAs(RaceRankerType.Time)) {
                 switch (Grouping) {
                 case RaceRankerGrouping.Course:
                     Ranking = new RaceRanking (Sorter, Race); // tri en fcts temps coureurs

@@ -61,7 +61,7 @@ namespace OLib.BadgeReaders
                 case BadgeReaderDefinition.Type.Emit:
                     return new SerialPortEmitReader(readerDefinition.ComPort);
                 case BadgeReaderDefinition.Type.SportIdent:
-                    return new SerialPortSiReader(readerDefinition.ComPort);
+                    return new SerialPortOcxSiReader(new AxSI_Comm.AxSiComm(), readerDefinition.ComPort);
                 case BadgeReaderDefinition.Type.Simulator:
                     return new BadgeReaderSimulator(readerDefinition.SimulatorDataPath);
             }

@@ -59,7 +59,7 @@ namespace OLib.BadgeReaders
                     
                     // The log is written only when the badge-number event has a subscriber.
                     if( LogFile != null )
-                        File.AppendAllText(LogFile, bu.ToString() + Environment.NewLine);
+                        File.AppendAllText(LogFile, bu.ToString() + System.Environment.NewLine);
 
                 }
                 if (FullDataReadEvent != null)

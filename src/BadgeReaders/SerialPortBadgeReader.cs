@@ -89,7 +89,7 @@ namespace OLib.BadgeReaders
                 {
                     // The log line is written only when the event has a subscriber.
                     if (LogFile != null)
-                        File.AppendAllText(LogFile, rawData + Environment.NewLine);
+                        File.AppendAllText(LogFile, rawData + System.Environment.NewLine);
                     BadgeNumberReadEvent(_currentBadgeNumber, _currentBadgeReadingTime);
                 }
                 _previousBadgeNumberForBadgeNumberReadEvent = _currentBadgeNumber;

@@ -159,7 +159,7 @@ namespace OLib.BadgeReaders
                 if (FullDataReadEvent != null)
                 {
                     if (LogFile != null)
-                        File.AppendAllText(LogFile, rawData + Environment.NewLine);
+                        File.AppendAllText(LogFile, rawData + System.Environment.NewLine);
                     RunnerCourseBadgeData rawEmitData = new RunnerCourseEmitBadgeData(rawData);
                     FullDataReadEvent(rawEmitData);
                 }

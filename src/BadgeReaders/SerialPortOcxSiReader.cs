@@ -101,7 +101,7 @@ namespace OLib.BadgeReaders
                     parsedTime = DateTime.Today;
                 data.StartTime = parsedTime;
 
-                DateTime beforeOrigin = data.StartTime.GetValueOrDefault(DateTime.MaxValue);
+                DateTime beforeOrigin = data.StartTime;
 
                 // Punches are fetched by 1-based index up to the card's punch counter.
                 for (short i = 1; i <= short.Parse(_axSiComm.SiC_PunchingCounter); i++)
@@ -113,7 +113,7 @@ namespace OLib.BadgeReaders
                         = new MicroSeconds.DateTimeWithMicroseconds(timeString, 0);
 
                     MicroSeconds.DateTimeWithMicroseconds t 
-                        = new MicroSeconds.DateTimeWithMicroseconds(data.StartTime.GetValueOrDefault(DateTime.MaxValue));
+                        = new MicroSeconds.DateTimeWithMicroseconds(data.StartTime);
 
                     // A punch earlier than the start is taken to fall after midnight and moves to
                     // the next day, e.g. start 23:50 and punch 00:10.
@@ -180,7 +180,7 @@ namespace OLib.BadgeReaders
             if (FullDataReadEvent != null)
             {
                 if (LogFile != null)
-                    File.AppendAllText(LogFile, _lastBadgeDataRead.ToLineOfFile() + Environment.NewLine);
+                    File.AppendAllText(LogFile, _lastBadgeDataRead.ToLineOfFile() + System.Environment.NewLine);
                 _lastBadgeDataRead.Prepare();
                 _lastBadgeSignaled = _lastBadgeDataRead.Clone() as RunnerCourseSiBadgeData;
                 FullDataReadEvent(_lastBadgeDataRead);

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using OLib;
+using OLib.BadgeReaders;
+using Xunit;
+using Environment = OLib.Environment;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace OLib.Tests
+{
+    /// <summary>Builds what a timing program builds: a competition from a definition whose course files lie in a temporary folder.</summary>
+    static class Make
+    {
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "olib-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>A classic race on 2026-05-01 whose course file holds the given lines.</summary>
+        public static RaceDefinitionBase Race(string dir, string name, int? lastControl, int? startControl, params string[] courseLines)
+        {
+            string file = Path.Combine(dir, name + ".courses.txt");
+            File.WriteAllLines(file, courseLines);
+            return new RaceDefinitionBase { Type = RaceType.Classic, Name = name, ControlDefinitionFile = file, LastControlNumber = lastControl, StartControlNumber = startControl, Date = new DateTime(2026, 5, 1) };
+        }
+
+        public static Competition Competition(string dir, params RaceDefinitionBase[] races)
+        {
+            var definition = new CompetitionDefinition { Name = "Test", FileName = Path.Combine(dir, "test.geco") };
+            definition.RacesDefinition.AddRange(races);
+            var competition = new Competition(definition);
+            Environment.Competition = competition;
+            Environment.RunnersDb.Clear();
+            Environment.BadgeType = BadgeReaderDefinition.Type.SportIdent;
+            competition.LoadCourseDefinitions();
+            return competition;
+        }
+
+        /// <summary>An SI card line: start and arrival on 2026-05-01, then the punches as control and "HH:mm:ss" pairs.</summary>
+        public static RunnerCourseSiBadgeData SiCard(int badge, string start, string arrival, params object[] punches)
+        {
+            string line = badge + "," + punches.Length / 2 + ",01/05/2026 " + start + "," + (arrival == null ? "null" : "01/05/2026 " + arrival);
+            for (int i = 0; i < punches.Length; i += 2)
+                line += "," + punches[i] + ",01/05/2026 " + punches[i + 1];
+            return new RunnerCourseSiBadgeData(line);
+        }
+
+        public static Runner Runner(int badge, string lastName, string firstName, int birthYear, Runner.RunnerSex sex, string club)
+        {
+            return new Runner { BadgeNumber = badge, IdString = "id" + badge, LastName = lastName, FirstName = firstName, BirthYear = birthYear, Sex = sex, Club = club, Nationality = "BEL" };
+        }
+    }
+}
