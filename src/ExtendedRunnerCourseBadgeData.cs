@@ -116,6 +116,7 @@ namespace OLib
                     break;
                 }
             }
+            message = courseValidator.Message;
 
             if (updateMemberData && courseValidator.ProcessedBadgeData != null)
             {
@@ -211,7 +212,7 @@ namespace OLib
                 firstControlIndex = ((int)StartLineControlPosition) + 1;
             for (int c = firstControlIndex; c < splitData.Count; ++c)
             {
-                long correctedTimeFromPreviousControl = splitData[c].TimeFromPreviousControl * 10000000;
+                long correctedTimeFromPreviousControl = splitData[c].TimeFromPreviousControl * 10000000L;
                 TimeSpan splitTime = new TimeSpan(correctedTimeFromPreviousControl);
                 cumulTime += splitTime;
                 string cumulTimeString = "       -";

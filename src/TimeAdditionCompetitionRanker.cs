@@ -110,7 +110,7 @@ namespace OLib
                 List<RaceTimeRankingItem> results = new List<RaceTimeRankingItem>();
                 foreach (var ranker in RaceRankers) {
 					if (ranker.Ranking.AllResults.ContainsKey(group)) {
-						var ritems = from r in ranker.Ranking.AllResults [@group] where r.Runner.Equals (runner) && r.ResultItem != null && r.ResultItem.CourseName == @group select r as RaceTimeRankingItem;
+						var ritems = from r in ranker.Ranking.AllResults [@group] where r.Runner.Equals (runner) && r.ResultItem != null select r as RaceTimeRankingItem;
 						if (ritems.Count () >= 1) {
 							results.Add (ritems.First ());
 						} else {

@@ -39,6 +39,12 @@ namespace OLib
                         Ranking.Add (r.BadgeData.Course.CourseName, new RaceTimeRankingItem (r));
                     });
                     break;
+                case RaceRankerGrouping.RaceCategory:
+                    Ranking = new RaceRanking (Sorter, Race);
+                    Race.Competition.AllResults.Where (r => r.BadgeData.Course.Race == Race).ToList ().ForEach (r => {
+                        Ranking.Add (r.Runner.RaceCategory, new RaceTimeRankingItem (r));
+                    });
+                    break;
                 case RaceRankerGrouping.RaceReducedCategory:
                     Ranking = new RaceRanking (Sorter, Race);
                     Race.Competition.AllResults.Where (r => r.BadgeData.Course.Race == Race).ToList ().ForEach (r => {
