@@ -55,8 +55,8 @@ namespace OLib.BadgeReaders
 
         public void Stop()
         {
-            // Closing the port makes the blocked ReadByte throw. The loop swallows that, sees the
-            // cleared flag and exits, letting Join return.
+            // The pending ReadByte throws when the port closes or its read timeout ends. The loop
+            // swallows that, sees the cleared flag and exits, letting Join return.
             _readingThreadIsAlive = false;
             _port.Close();
             if (_readingThread != null)

@@ -43,9 +43,9 @@ namespace OLib.BadgeReaders
         public SerialPortEmitReader(string portName)
         {
             _port = new SerialPort(portName, 9600, Parity.None, 8, StopBits.Two);
-            // With no timeout, ReadByte blocks until a byte arrives, so the reading thread ends
-            // only when Stop closes the port.
-            _port.ReadTimeout = System.IO.Ports.SerialPort.InfiniteTimeout;
+            // ReadByte gives up after half a second, so the reading thread sees Stop even where
+            // closing the port does not wake a blocked read (Mono).
+            _port.ReadTimeout = 500;
             _port.DtrEnable = true;
             _port.RtsEnable = false;
             _port.Handshake = Handshake.None;
