@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using AxSI_Comm;
-using Microsoft.Win32;
 using OLib;
 using OLib.BadgeReaders;
 using Xunit;
@@ -33,16 +32,9 @@ namespace OLib.Tests
         [Fact]
         public void AutoDetectFindsReadersAmongRegisteredPorts()
         {
-            const string bus = @"SYSTEM\CurrentControlSet\Enum\OLIBTEST";
             try
             {
-                foreach (var port in new[] { new[] { "COM7", "USB Serial Port (COM7)" }, new[] { "COM8", "SPORTident USB to UART Bridge Controller (COM8)" }, new[] { "LPT1", "Printer Port (LPT1)" } })
-                    using (var instance = Registry.LocalMachine.CreateSubKey(bus + @"\DEV_" + port[0] + @"\1"))
-                    {
-                        instance.SetValue("FriendlyName", port[1]);
-                        using (var parameters = instance.CreateSubKey("Device Parameters"))
-                            parameters.SetValue("PortName", port[0]);
-                    }
+                Make.RegisterPorts("COM7", "USB Serial Port (COM7)", "COM8", "SPORTident USB to UART Bridge Controller (COM8)", "LPT1", "Printer Port (LPT1)");
 
                 var found = BadgeReaderDefinition.AutoDetect();
                 Assert.Contains(found, d => d.ReaderType == BadgeReaderDefinition.Type.Emit && d.ComPort == "COM7");
@@ -54,7 +46,7 @@ namespace OLib.Tests
             }
             finally
             {
-                Registry.LocalMachine.DeleteSubKeyTree(bus, false);
+                Make.UnregisterPorts();
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Win32;
 using OLib;
 using OLib.BadgeReaders;
 using Xunit;
@@ -46,6 +47,25 @@ namespace OLib.Tests
             for (int i = 0; i < punches.Length; i += 2)
                 line += "," + punches[i] + ",01/05/2026 " + punches[i + 1];
             return new RunnerCourseSiBadgeData(line);
+        }
+
+        const string TestBus = @"SYSTEM\CurrentControlSet\Enum\OLIBTEST";
+
+        /// <summary>Registers serial ports the way Windows does, each given as port name and friendly name.</summary>
+        public static void RegisterPorts(params string[] nameAndDescription)
+        {
+            for (int i = 0; i < nameAndDescription.Length; i += 2)
+                using (var instance = Registry.LocalMachine.CreateSubKey(TestBus + @"\DEV_" + nameAndDescription[i] + @"\1"))
+                {
+                    instance.SetValue("FriendlyName", nameAndDescription[i + 1]);
+                    using (var parameters = instance.CreateSubKey("Device Parameters"))
+                        parameters.SetValue("PortName", nameAndDescription[i]);
+                }
+        }
+
+        public static void UnregisterPorts()
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(TestBus, false);
         }
 
         public static Runner Runner(int badge, string lastName, string firstName, int birthYear, Runner.RunnerSex sex, string club)
