@@ -16,7 +16,7 @@ namespace OLib
 
         #region IRaceRanker implementation
 
-        public OLib.RaceRankerGrouping Grouping { get; private set; } // "Course" || "RaceReducedCategory"
+        public OLib.RaceRankerGrouping Grouping { get; private set; } // "Course" || "RaceCategory" || "RaceReducedCategory"
 
         public OLib.IRace Race { get; private set; }
 
