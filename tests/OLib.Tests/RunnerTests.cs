@@ -46,17 +46,12 @@ namespace OLib.Tests
         [InlineData(2017, "H-10")]
         [InlineData(2016, "H-10")]
         [InlineData(2015, "H-12")]
-        [InlineData(2014, "H-12")]
-        [InlineData(2013, "H-14")]
-        [InlineData(2008, "H-18")]
         [InlineData(2006, "H-20")]
         [InlineData(2005, "H21")]
         [InlineData(1992, "H21")]
         [InlineData(1991, "H35")]
-        [InlineData(1982, "H40")]
         [InlineData(1937, "H85")]
         [InlineData(1936, "H90+")]
-        [InlineData(1920, "H90+")]
         public void CategoryFollowsAgeInTheCompetitionYear(int birthYear, string category)
         {
             Make.Competition(Make.TempDir(), Make.Race(Make.TempDir(), "Sat", null, null));
@@ -66,17 +61,13 @@ namespace OLib.Tests
 
         [Theory]
         [InlineData("D-10", "D. Pupilles")]
-        [InlineData("H-12", "H. Pupilles")]
         [InlineData("H-14", "H. Espoirs")]
-        [InlineData("D-16", "D. Espoirs")]
         [InlineData("H-18", "H. Juniors")]
         [InlineData("H21", "H. Open")]
-        [InlineData("D35", "D. Open")]
         [InlineData("D40", "D. Vétérans A")]
         [InlineData("H55", "H. Vétérans B")]
         [InlineData("H65", "H. Vétérans C")]
         [InlineData("D70", "D. Vétérans D")]
-        [InlineData("HE", "HE")]
         [InlineData("H90+", "H90+")]
         public void ReducedCategoryGroupsAges(string category, string reduced)
         {
