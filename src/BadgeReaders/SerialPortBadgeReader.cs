@@ -56,7 +56,7 @@ namespace OLib.BadgeReaders
         public void Stop()
         {
             // The pending ReadByte throws when the port closes or its read timeout ends. The loop
-            // swallows that, sees the cleared flag and exits, letting Join return.
+            // sees the cleared flag and exits, letting Join return.
             _readingThreadIsAlive = false;
             _port.Close();
             if (_readingThread != null)
@@ -68,13 +68,22 @@ namespace OLib.BadgeReaders
         {
             while (_readingThreadIsAlive)
             {
+                bool byteRead = false;
                 try
                 {
                     int c = _port.ReadByte();
+                    byteRead = true;
                     PushChar(c);
                 }
-                catch (Exception)
+                catch (TimeoutException)
                 {
+                }
+                catch (Exception e)
+                {
+                    // A port that fails would fail again at once, so its failure ends the reading.
+                    if (_readingThreadIsAlive)
+                        Console.WriteLine(e.Message);
+                    _readingThreadIsAlive = _readingThreadIsAlive && byteRead;
                 }
             }
         }

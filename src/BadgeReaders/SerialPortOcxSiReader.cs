@@ -108,7 +108,7 @@ namespace OLib.BadgeReaders
                 {
                     string timeString = _axSiComm.get_SiC_PunchingTimes(i);
                     if (timeString == null || timeString.Length == 0)
-                        return;
+                        continue;
                     MicroSeconds.DateTimeWithMicroseconds dateWithMicroseconds 
                         = new MicroSeconds.DateTimeWithMicroseconds(timeString, 0);
 
@@ -149,12 +149,12 @@ namespace OLib.BadgeReaders
         }
 
         /// <summary>
-        /// True only when the badge numbers differ and some punch at the same position, over the
-        /// shorter list, has a different time of day.
+        /// True when the badge numbers or the punch counts differ, or some punch at the same
+        /// position has a different time of day.
         /// </summary>
         private bool AreDifferentEnough(RunnerCourseSiBadgeData a, RunnerCourseSiBadgeData b)
         {
-            if (a.BadgeNumber != b.BadgeNumber)
+            if (a.BadgeNumber == b.BadgeNumber && a.Data.Count == b.Data.Count)
             {
                 for (int i = 0; i < Math.Min(a.Data.Count, b.Data.Count); i++)
                 {
@@ -162,8 +162,9 @@ namespace OLib.BadgeReaders
                         != (b.Data[i] as SiBadgeControlData).PunchingTime.TimeOfDay)
                         return true;
                 }
+                return false;
             }
-            return false;
+            return true;
         }
         
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using AxSI_Comm;
 using OLib;
@@ -108,6 +109,18 @@ namespace OLib.Tests
                 foreach (int value in values)
                     PushChar(value ^ 0xDF);
             }
+
+            /// <summary>Runs the reading loop on this thread, as Start's reading thread does.</summary>
+            public void Read()
+            {
+                _readingThreadIsAlive = true;
+                typeof(SerialPortBadgeReader).GetMethod("ReadingThreadProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, new object[] { null });
+            }
+
+            public void EndReading()
+            {
+                _readingThreadIsAlive = false;
+            }
         }
 
         [Fact]
@@ -141,6 +154,28 @@ namespace OLib.Tests
         }
 
         [Fact]
+        public void EmitReadingEndsWithAReportWhenThePortFails()
+        {
+            // The port is not open, so every read fails at once, as it does once a reader is unplugged.
+            var reader = new PushedEmitReader();
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            var reading = new Thread(reader.Read);
+            try
+            {
+                reading.Start();
+                Assert.True(reading.Join(TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                reader.EndReading();
+                Console.SetOut(console);
+            }
+            Assert.Single(output.ToString().Split(new[] { System.Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        [Fact]
         public void SportIdentCardIsSignalledOnceAfterTenQuietSeconds()
         {
             var station = new AxSiComm();
@@ -165,6 +200,16 @@ namespace OLib.Tests
             Assert.Equal(new[] { 31, 32 }, card.Data.Select(d => d.ControlNumber));
             Assert.Equal(new[] { DateTime.Today.AddMinutes(605), DateTime.Today.AddMinutes(612) }, card.Data.Select(d => ((SiBadgeControlData)d).PunchingTime));
             Assert.Equal(new[] { card.ToLineOfFile() }, File.ReadAllLines(reader.LogFile));
+
+            // A punch slot without a time loses that punch only; a card without punches after another card is signalled too.
+            foreach (var times in new[] { new[] { "10:31:00", "", "10:40:00" }, new string[0] })
+            {
+                signalled.Reset();
+                station.InsertCard("E5", 2002 + times.Length, "10:30:00", "10:50:00", new[] { 31, 33, 32 }.Take(times.Length).ToArray(), times);
+                Assert.True(signalled.Wait(TimeSpan.FromSeconds(20)));
+            }
+            Assert.Equal(new[] { 2001, 2005, 2002 }, full.Select(d => d.BadgeNumber));
+            Assert.Equal(new[] { 31, 32 }, full[1].Data.Select(d => d.ControlNumber));
 
             reader.Stop();
             Assert.False(station.PortOpen);
