@@ -150,6 +150,8 @@ namespace OLib
             pd.DefaultPageSettings.Margins.Bottom = 2;
             pd.PrintPage += new PrintPageEventHandler(this.PrintPage);
             pd.Print();
+            pd.Dispose();
+            PrintFont.Dispose();
         }
 
         private string ForceLength(string inputString, int length)
@@ -238,7 +240,7 @@ namespace OLib
                     DateTime avgDate = new DateTime(avgSpan.Ticks);
                     if (PrintExtendedSplits)
                     {
-                        outputString.WriteLine(string.Format("{0}. {1}   {2}   {3} m  {4}/km |  {5}  {6} m  {7}/km", ForceLength(nbControls.ToString(), 2), ForceLength(splitData[c].ControlNumber.ToString(), 3), splitTimeString, ForceLength(splitData[c].LengthFromPreviousControlInMeters.ToString(), 4), ForceLength(avgDate.ToString("m:ss"), 5), cumulTimeString, ForceLength(cumulLength.ToString(), 5)));
+                        outputString.WriteLine(string.Format("{0}. {1}   {2}   {3} m  {4}/km |  {5}  {6} m  {7}/km", ForceLength(nbControls.ToString(), 2), ForceLength(splitData[c].ControlNumber.ToString(), 3), splitTimeString, ForceLength(splitData[c].LengthFromPreviousControlInMeters.ToString(), 4), ForceLength(avgDate.ToString("m:ss"), 5), cumulTimeString, ForceLength(cumulLength.ToString(), 5), ForceLength(new DateTime(Math.Max(0, cumulTime.Ticks) * 1000 / Math.Max(1, cumulLength)).ToString("m:ss"), 5)));
                     }
                     else
                     {
@@ -291,8 +293,8 @@ namespace OLib
 
         public override bool Equals(object obj)
         {
-            RunnerCourseBadgeData other = (RunnerCourseBadgeData)obj;
-            if (other.BadgeNumber != BadgeNumber)
+            RunnerCourseBadgeData other = obj as RunnerCourseBadgeData;
+            if (other == null || other.BadgeNumber != BadgeNumber)
                 return false;
             if (other.Data.Count != Data.Count)
                 return false;

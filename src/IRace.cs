@@ -106,6 +106,7 @@ namespace OLib
             {
                 Type = this.Type,
                 ControlDefinitionFile = this.ControlDefinitionFile,
+                FileName = this.FileName,
                 Name = this.Name,
                 LastControlNumber = this.LastControlNumber,
                 StartControlNumber = this.StartControlNumber,

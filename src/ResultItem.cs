@@ -159,7 +159,7 @@ namespace OLib
 			}
 			else
 			{
-				return 1;
+				return b.IsClassified ? 1 : 0;
 			}
         }
 	}

@@ -32,7 +32,7 @@ namespace OLib
         {
             var i = 0;
             foreach (var rr in RaceRankers) {
-                var name = Competition.Races[i].RaceDefinition.Name;
+                var name = filename;
                 if (RaceRankers.Count > 1)
                 {
                     name += "." + i++;

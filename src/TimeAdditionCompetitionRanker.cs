@@ -156,7 +156,7 @@ namespace OLib
             } else if (xt.IsClassified) {
                 return -1;
             } else {
-                return 1;
+                return yt.IsClassified ? 1 : 0;
             }
         }
     }

@@ -72,7 +72,7 @@ namespace OLib
             } else if (a.IsClassified) {
                 return -1;
             } else {
-                return 1;
+                return b.IsClassified ? 1 : 0;
             }
         }
     }

@@ -57,16 +57,7 @@ namespace OLib.Tests
 
         void PrintSeparated(Competition competition, CompetitionRankerType type)
         {
-            string previous = Directory.GetCurrentDirectory();
-            Directory.SetCurrentDirectory(dir);
-            try
-            {
-                CompetitionRankerFactory.CreateRanker(type, competition).PrintToFile(Path.Combine(dir, "ignored"));
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(previous);
-            }
+            CompetitionRankerFactory.CreateRanker(type, competition).PrintToFile(Path.Combine(dir, "Sat"));
         }
 
         [Fact]
@@ -139,6 +130,24 @@ namespace OLib.Tests
             Assert.Equal("D. Vétérans A|H. Open", Groups(Path.Combine(dir, "reduced.results.html")));
             Assert.Equal("CHARLIE ALPHA BRAVO DELTA", Names(Path.Combine(dir, "reduced.results.html")));
             Assert.Contains("<td>ALPHA Marc</td><td>ASUB</td><td>H35</td><td>00:35:00</td>", File.ReadAllText(Path.Combine(dir, "reduced.results.html")));
+        }
+
+        [Fact]
+        public void SortersTieNonClassifiedResults()
+        {
+            var competition = Races(true);
+            competition.AllResults.First(r => r.Runner == charlie).ForceDisqualified = true;
+            var ranker = (TimeAdditionCompetitionRanker)CompetitionRankerFactory.CreateRanker(CompetitionRankerType.TimeAdditionByCourse, competition);
+            var total = ranker.CompetitionRanking.AllResults["A"].Where(r => !r.IsClassified).ToList();
+            var sat = ranker.RaceRankers[0].Ranking.AllResults["A"].Where(r => !r.IsClassified).ToList();
+            Assert.Equal(2, total.Count);
+            Assert.Equal(2, sat.Count);
+            foreach (var pair in new[] { new[] { 0, 1 }, new[] { 1, 0 }, new[] { 0, 0 } })
+            {
+                Assert.Equal(0, TimeAdditionCompetitionRanker.Sorter(total[pair[0]], total[pair[1]]));
+                Assert.Equal(0, TimeRaceRanker.Sorter(sat[pair[0]], sat[pair[1]]));
+                Assert.Equal(0, ResultItem.Sorter(sat[pair[0]].ResultItem, sat[pair[1]].ResultItem));
+            }
         }
 
         [Fact]
