@@ -36,7 +36,7 @@ namespace OLib
         base.WriteLine(value);
         TextBox.Text = this.ToString();
         TextBox.Find(value);
-        TextBox.SelectionFont = new Font(NormalFont, FontStyle.Regular);
+        TextBox.SelectionFont = NormalFont;
         TextBox.ScrollToCaret();
       });
     }

@@ -133,6 +133,8 @@ namespace OLib
                 comboBoxRaceCategory.Items.Add(cat);
             }
 
+            comboBoxClub.Items.Clear();
+
             var uniqueClubs = from r in Environment.RunnersDb orderby r.Club select r.Club;
 
             foreach (string club in uniqueClubs.Distinct())
@@ -153,7 +155,7 @@ namespace OLib
                 if (initialRunner_.Sex == Runner.RunnerSex.F)
                     radioButtonFemale.Checked = true;
                 else
-                    radioButtonFemale.Checked = false;
+                    radioButtonMale.Checked = true;
 
                 textBoxBadgeNumber.Text = initialRunner_.BadgeNumber.ToString();
             }
@@ -324,7 +326,7 @@ namespace OLib
 
         private void radioButtonMaleFemale_CheckedChanged(object sender, EventArgs e)
         {
-            if (!disableGuiEventHandlers) {
+            if (!disableGuiEventHandlers && comboBoxRaceCategory.SelectedItem != null) {
                 disableGuiEventHandlers = true;
                 // Change gender
                 if (radioButtonMale.Checked)
@@ -398,7 +400,8 @@ namespace OLib
                 forceBadgeNumber_ = false;
             }
 
-            UpdateFields(Environment.RunnersDb.Where(r => r.BadgeNumber == badgeNumber));
+            if (badgeNumber != 0 && Environment.RunnersDb.Any(r => r.BadgeNumber == badgeNumber))
+                UpdateFields(Environment.RunnersDb.Where(r => r.BadgeNumber == badgeNumber));
         }
 
         private void ComboBoxLastName_KeyPress(object sender, KeyPressEventArgs e)

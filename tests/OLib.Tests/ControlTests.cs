@@ -83,9 +83,25 @@ namespace OLib.Tests
             Assert.Equal(new object[] { "MARTIN", "Paul", "NOR", DateTime.Now.Year - 25, Runner.RunnerSex.F, 603, "D21", "id603", Runner.CreationSource.Course },
                 new object[] { runner.LastName, runner.FirstName, runner.Club, runner.BirthYear, runner.Sex, runner.BadgeNumber, runner.RaceCategory, runner.IdString, runner.Creation });
 
+            // A new runner's details stay when the badge field is left with a badge that no runner has.
+            lastName.Text = "NOUVEAU";
+            control.textBoxBirthYear.Text = "1980";
+            club.Text = "XYZ";
+            control.textBoxBadgeNumber.Focus();
+            control.textBoxBadgeNumber.Text = "999";
+            lastName.Focus();
+            Application.DoEvents();
+            Assert.Equal(new[] { "1980", "XYZ" }, new[] { control.textBoxBirthYear.Text, club.Text });
+
             control.SetBadgeNumber(777);
             Assert.False(control.textBoxBadgeNumber.Enabled);
             Assert.Equal("777", control.textBoxBadgeNumber.Text);
+
+            // On a new form: a sex chosen before any category, then a man set.
+            var fresh = Show(new RunnerControl());
+            fresh.radioButtonFemale.Checked = true;
+            fresh.SetRunner(Environment.RunnersDb.First(r => r.LastName == "MARTIN"));
+            Assert.Equal(Runner.RunnerSex.M, fresh.GetRunner().Sex);
         }
 
         [Fact]
