@@ -171,7 +171,8 @@ namespace OLib
 			}
 			catch (Exception ex)
 			{
-
+				Console.WriteLine("Problème lors de l'import du fichier xml: " + path);
+				Console.WriteLine(ex.Message);
 			}
 		}
 		public void UppdateRunnersDbFromRegistration()
@@ -222,7 +223,8 @@ namespace OLib
 			}
 			catch (Exception ex)
 			{
-
+				Console.WriteLine("Problème lors de la lecture des inscriptions:");
+				Console.WriteLine(ex.Message);
 			}
 		}
 

@@ -73,8 +73,9 @@ namespace OLib
 		{
 			var reader = new StreamReader(filename, Encoding.UTF8);
 			XmlSerializer s = new XmlSerializer(typeof(CompetitionDefinition));
-			var comp = (CompetitionDefinition)(s.Deserialize(reader));
-			reader.Close();
+			CompetitionDefinition comp;
+			using (reader)
+				comp = (CompetitionDefinition)(s.Deserialize(reader));
 			comp.FileName = filename;
 			return comp;
 		}

@@ -50,6 +50,7 @@ namespace OLib
         {
             string filename = "Initialisation";
             int rd = 0;
+            System.Data.OleDb.OleDbConnection conn = null;
             try
             {
                 if (RunnersDb.Count > 0)
@@ -68,7 +69,7 @@ namespace OLib
                         System.Console.WriteLine("Erreur lors de l'ouverture de la Base de données des coureurs: " + filename + " (le fichier n'existe pas)");
                         continue;
                     }
-                    System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filename + ".mdb");
+                    conn = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filename + ".mdb");
                     conn.Open();
                     System.Data.OleDb.OleDbCommand odbc = conn.CreateCommand();
 
@@ -129,6 +130,11 @@ namespace OLib
             catch (Exception e)
             {
                 System.Console.WriteLine("Erreur lors de l'ouverture de la Base de données des coureurs: " + filename + " (erreur à la ligne " + rd + ") :" + e.Message);
+            }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
             }
         }
     }

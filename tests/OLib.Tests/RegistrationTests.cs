@@ -26,6 +26,23 @@ namespace OLib.Tests
             }
         }
 
+        /// <summary>What the action writes on the console.</summary>
+        static string Output(Action action)
+        {
+            var output = new StringWriter();
+            var previous = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+            return output.ToString();
+        }
+
         [Fact]
         public void RunnerDatabasesAreReadWithTheBadgeColumnOfTheBadgeType()
         {
@@ -33,18 +50,7 @@ namespace OLib.Tests
             var registered = Make.Runner(9, "ZULU", "Kim", 2000, Runner.RunnerSex.F, "HOC");
             Environment.AddRunner(registered);
             Database("updateVVO", "SMALLINT", "'V1', 'DUPONT', 'Anne', 'ASUB', 1990, 'D', 501, 'BEL', 2001.0", "'V2', 'MARTIN', 'Luc', NULL, NULL, 'H', NULL, NULL, NULL");
-            var output = new StringWriter();
-            var previous = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                Environment.LoadRunnerDatabases(dir);
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            Assert.Contains("updateFRSO (le fichier n'existe pas)", output.ToString());
+            Assert.Contains("updateFRSO (le fichier n'existe pas)", Output(() => Environment.LoadRunnerDatabases(dir)));
             var anne = Environment.RunnersDb.Single(r => r.IdString == "V1");
             Assert.Equal(new object[] { "DUPONT", "Anne", "ASUB", 1990, Runner.RunnerSex.F, "BEL", 2001, Runner.CreationSource.Database },
                 new object[] { anne.LastName, anne.FirstName, anne.Club, anne.BirthYear, anne.Sex, anne.Nationality, anne.BadgeNumber, anne.Creation });
@@ -73,8 +79,9 @@ namespace OLib.Tests
                 "501;V1;DUPONT;Anne-Marie;1990;F;BEL;HOC;D35",
                 "602;-;NOUVEAU;Jean;2010;M;BEL;ASUB;H-16",
                 "0;-;SANSPUCE;Eve;1980;F;BEL;ASUB;D45" });
+            File.WriteAllLines(Path.Combine(dir, "db-vendredi.txt"), new[] { "603;-;ERREUR;Jean;19x0;M;BEL;ASUB;H21" });
 
-            Environment.Competition.UppdateRunnersDbFromRegistration();
+            Assert.Contains("Problème lors de la lecture des inscriptions", Output(() => Environment.Competition.UppdateRunnersDbFromRegistration()));
 
             Assert.Equal(new[] { "DUPONT", "NOUVEAU", "SANSPUCE" }, Environment.RunnersDb.Select(r => r.LastName));
             Assert.Equal("Anne-Marie", known.FirstName);
@@ -104,9 +111,13 @@ namespace OLib.Tests
     <Person><Id type=""ABSO"">A77</Id><Name><Family>KNOWN</Family><Given>Bob</Given></Name></Person>
     <ControlCard>777</ControlCard>
   </PersonEntry>
+  <PersonEntry>
+    <Person><Name><Family>ERREUR</Family><Given>Jean</Given></Name></Person>
+    <ControlCard>A12</ControlCard>
+  </PersonEntry>
 </EntryList>");
 
-            Environment.Competition.ImportXmlRegistrations(path);
+            Assert.Contains("Problème lors de l'import du fichier xml: " + path, Output(() => Environment.Competition.ImportXmlRegistrations(path)));
 
             var lea = Environment.RunnersDb.Last();
             Assert.Equal(new object[] { "NOUVELLE", "Lea", 2001, Runner.RunnerSex.F, "ASUB", 555 },
