@@ -400,8 +400,9 @@ namespace OLib
                 forceBadgeNumber_ = false;
             }
 
-            if (badgeNumber != 0 && Environment.RunnersDb.Any(r => r.BadgeNumber == badgeNumber))
-                UpdateFields(Environment.RunnersDb.Where(r => r.BadgeNumber == badgeNumber));
+            var badgeRunners = Environment.RunnersDb.Where(r => r.BadgeNumber == badgeNumber);
+            if (badgeNumber != 0 && badgeRunners.Any())
+                UpdateFields(badgeRunners);
         }
 
         private void ComboBoxLastName_KeyPress(object sender, KeyPressEventArgs e)

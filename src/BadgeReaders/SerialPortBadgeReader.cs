@@ -80,10 +80,12 @@ namespace OLib.BadgeReaders
                 }
                 catch (Exception e)
                 {
-                    // A port that fails would fail again at once, so its failure ends the reading.
+                    // A port that fails would fail again at once, so its failure ends the reading;
+                    // a failure after the byte was read (decoding, handler, log) does not.
                     if (_readingThreadIsAlive)
                         Console.WriteLine(e.Message);
-                    _readingThreadIsAlive = _readingThreadIsAlive && byteRead;
+                    if (!byteRead)
+                        _readingThreadIsAlive = false;
                 }
             }
         }

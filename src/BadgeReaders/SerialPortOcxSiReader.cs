@@ -156,7 +156,7 @@ namespace OLib.BadgeReaders
         {
             if (a.BadgeNumber == b.BadgeNumber && a.Data.Count == b.Data.Count)
             {
-                for (int i = 0; i < Math.Min(a.Data.Count, b.Data.Count); i++)
+                for (int i = 0; i < a.Data.Count; i++)
                 {
                     if ((a.Data[i] as SiBadgeControlData).PunchingTime.TimeOfDay 
                         != (b.Data[i] as SiBadgeControlData).PunchingTime.TimeOfDay)

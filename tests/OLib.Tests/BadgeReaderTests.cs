@@ -158,21 +158,17 @@ namespace OLib.Tests
         {
             // The port is not open, so every read fails at once, as it does once a reader is unplugged.
             var reader = new PushedEmitReader();
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
             var reading = new Thread(reader.Read);
+            string output;
             try
             {
-                reading.Start();
-                Assert.True(reading.Join(TimeSpan.FromSeconds(5)));
+                output = Make.Output(() => { reading.Start(); Assert.True(reading.Join(TimeSpan.FromSeconds(5))); });
             }
             finally
             {
                 reader.EndReading();
-                Console.SetOut(console);
             }
-            Assert.Single(output.ToString().Split(new[] { System.Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.Single(output.Split(new[] { System.Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         [Fact]

@@ -49,6 +49,23 @@ namespace OLib.Tests
             return new RunnerCourseSiBadgeData(line);
         }
 
+        /// <summary>What the action writes on the console.</summary>
+        public static string Output(Action action)
+        {
+            var output = new StringWriter();
+            var previous = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+            return output.ToString();
+        }
+
         const string TestBus = @"SYSTEM\CurrentControlSet\Enum\OLIBTEST";
 
         /// <summary>Registers serial ports the way Windows does, each given as port name and friendly name.</summary>

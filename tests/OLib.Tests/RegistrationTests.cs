@@ -26,23 +26,6 @@ namespace OLib.Tests
             }
         }
 
-        /// <summary>What the action writes on the console.</summary>
-        static string Output(Action action)
-        {
-            var output = new StringWriter();
-            var previous = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            return output.ToString();
-        }
-
         [Fact]
         public void RunnerDatabasesAreReadWithTheBadgeColumnOfTheBadgeType()
         {
@@ -50,7 +33,7 @@ namespace OLib.Tests
             var registered = Make.Runner(9, "ZULU", "Kim", 2000, Runner.RunnerSex.F, "HOC");
             Environment.AddRunner(registered);
             Database("updateVVO", "SMALLINT", "'V1', 'DUPONT', 'Anne', 'ASUB', 1990, 'D', 501, 'BEL', 2001.0", "'V2', 'MARTIN', 'Luc', NULL, NULL, 'H', NULL, NULL, NULL");
-            Assert.Contains("updateFRSO (le fichier n'existe pas)", Output(() => Environment.LoadRunnerDatabases(dir)));
+            Assert.Contains("updateFRSO (le fichier n'existe pas)", Make.Output(() => Environment.LoadRunnerDatabases(dir)));
             var anne = Environment.RunnersDb.Single(r => r.IdString == "V1");
             Assert.Equal(new object[] { "DUPONT", "Anne", "ASUB", 1990, Runner.RunnerSex.F, "BEL", 2001, Runner.CreationSource.Database },
                 new object[] { anne.LastName, anne.FirstName, anne.Club, anne.BirthYear, anne.Sex, anne.Nationality, anne.BadgeNumber, anne.Creation });
@@ -81,7 +64,7 @@ namespace OLib.Tests
                 "0;-;SANSPUCE;Eve;1980;F;BEL;ASUB;D45" });
             File.WriteAllLines(Path.Combine(dir, "db-vendredi.txt"), new[] { "603;-;ERREUR;Jean;19x0;M;BEL;ASUB;H21" });
 
-            Assert.Contains("Problème lors de la lecture des inscriptions", Output(() => Environment.Competition.UppdateRunnersDbFromRegistration()));
+            Assert.Contains("Problème lors de la lecture des inscriptions", Make.Output(() => Environment.Competition.UppdateRunnersDbFromRegistration()));
 
             Assert.Equal(new[] { "DUPONT", "NOUVEAU", "SANSPUCE" }, Environment.RunnersDb.Select(r => r.LastName));
             Assert.Equal("Anne-Marie", known.FirstName);
@@ -117,7 +100,7 @@ namespace OLib.Tests
   </PersonEntry>
 </EntryList>");
 
-            Assert.Contains("Problème lors de l'import du fichier xml: " + path, Output(() => Environment.Competition.ImportXmlRegistrations(path)));
+            Assert.Contains("Problème lors de l'import du fichier xml: " + path, Make.Output(() => Environment.Competition.ImportXmlRegistrations(path)));
 
             var lea = Environment.RunnersDb.Last();
             Assert.Equal(new object[] { "NOUVELLE", "Lea", 2001, Runner.RunnerSex.F, "ASUB", 555 },
