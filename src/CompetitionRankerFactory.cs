@@ -6,7 +6,7 @@ namespace OLib
 	public class CompetitionRankerFactory
 	{
 		/// <summary>
-		/// Returns the list of QualifierResultsRankerType valid with this race definition.
+		/// Returns the list of rankers valid with these race definitions.
 		/// Some type are valid only if all races have the same number and positions of controls.
 		/// </summary>
 		public static List<ICompetitionRanker> GetValidRankersFor(List<RaceDefinitionBase> races)

@@ -36,22 +36,21 @@ namespace OLib
 							if (AllResults.ContainsKey(key))
 							{
 								int bestInClassCount = 0;
-								string key2 = key;
-								AllResults[key2].Sort(Sorter);
+								AllResults[key].Sort(Sorter);
 								int rank = 1;
 
 								sw.WriteLine("<table width=\"100%\">");
 								sw.WriteLine("<thead>");
-								sw.WriteLine("<tr class=\"groupName\"><th colspan=\"80%\">" + key2 + "</th></tr>");
+								sw.WriteLine("<tr class=\"groupName\"><th colspan=\"80%\">" + key + "</th></tr>");
 								sw.WriteLine("</thead>");
-								foreach (IRankingItem item in AllResults[key2])
+								foreach (IRankingItem item in AllResults[key])
 								{
-									TimeAdditionRankingItem item2 = item as TimeAdditionRankingItem;
+									TimeAdditionRankingItem additionItem = item as TimeAdditionRankingItem;
 									sw.Write("<tr><td>");
 
-									int nbRaceDone = item2.RaceRankingItems.Count(rr => rr != null);
+									int nbRaceDone = additionItem.RaceRankingItems.Count(rr => rr != null);
 									bestInClassCount = Math.Max(nbRaceDone, bestInClassCount);
-									if (item2.IsClassified && nbRaceDone == bestInClassCount)
+									if (additionItem.IsClassified && nbRaceDone == bestInClassCount)
 									{
 										sw.Write(rank++);
 									}
@@ -61,7 +60,7 @@ namespace OLib
 									sw.Write(item.RankingKeyToString);
 									sw.Write("</td>");
 
-									foreach (RaceTimeRankingItem subItem in item2.RaceRankingItems)
+									foreach (RaceTimeRankingItem subItem in additionItem.RaceRankingItems)
 									{
 										if (subItem != null)
 										{

@@ -71,11 +71,11 @@ namespace OLib
                     }
                     conn = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filename + ".mdb");
                     conn.Open();
-                    System.Data.OleDb.OleDbCommand odbc = conn.CreateCommand();
+                    System.Data.OleDb.OleDbCommand command = conn.CreateCommand();
 
-                    odbc.CommandText =
+                    command.CommandText =
                         "SELECT Matricule, Nom, Firstname, Club, Naissance, Sexe, Numemit, Nat, SICard FROM " + dbTablename;
-                    System.Data.OleDb.OleDbDataReader reader = odbc.ExecuteReader();
+                    System.Data.OleDb.OleDbDataReader reader = command.ExecuteReader();
                     rd = 0; // Pour afficher en cas d'erreur le rangée problématique
                     while (reader.Read())
                     {

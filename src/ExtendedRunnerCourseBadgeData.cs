@@ -329,8 +329,8 @@ namespace OLib
             OriginalString = line;
             string[] splittedString = line.Split(',');            
             string computerTimeString = splittedString[5].Replace("\"", "");
-            CultureInfo enUS = new CultureInfo("fr-FR");
-            ComputerTime = DateTime.Parse(computerTimeString, enUS);
+            CultureInfo frFR = new CultureInfo("fr-FR");
+            ComputerTime = DateTime.Parse(computerTimeString, frFR);
             BadgeNumber = Int32.Parse(splittedString[6].Replace("\"", ""));
             if (splittedString.Length > 7)
             {
@@ -413,17 +413,17 @@ namespace OLib
                 return;
             int i = 0;
             string[] splittedString = line.Split(',');
-            CultureInfo enUS = new CultureInfo("fr-FR");
+            CultureInfo frFR = new CultureInfo("fr-FR");
             BadgeNumber = Int32.Parse(splittedString[i++]);
             int nbControls = Int32.Parse(splittedString[i++]);
-            DateTime.TryParse(splittedString[i++], enUS, DateTimeStyles.None, out StartTime);
+            DateTime.TryParse(splittedString[i++], frFR, DateTimeStyles.None, out StartTime);
             DateTime arrivalTime;
-            if (DateTime.TryParse(splittedString[i++], enUS, DateTimeStyles.None, out arrivalTime))
+            if (DateTime.TryParse(splittedString[i++], frFR, DateTimeStyles.None, out arrivalTime))
                 ArrivalTime = arrivalTime;
             for (int c = 0; c < nbControls; ++c)
             {
                 int controlNumber = Int32.Parse(splittedString[i++]);
-                DateTime punchingTime = DateTime.Parse(splittedString[i++], enUS);
+                DateTime punchingTime = DateTime.Parse(splittedString[i++], frFR);
                 SiBadgeControlData data = new SiBadgeControlData(controlNumber, punchingTime);
                 Data.Add(data);
             }
@@ -504,18 +504,18 @@ namespace OLib
         public override string ToLineOfFile()
         {
             List<string> strings = new List<string>();
-            CultureInfo enUS = new CultureInfo("fr-FR");
+            CultureInfo frFR = new CultureInfo("fr-FR");
             strings.Add(BadgeNumber.ToString());
             strings.Add(Data.Count.ToString());
-            strings.Add(StartTime.ToString(enUS));
+            strings.Add(StartTime.ToString(frFR));
             if (ArrivalTime != null)
-                strings.Add(((DateTime)ArrivalTime).ToString(enUS));
+                strings.Add(((DateTime)ArrivalTime).ToString(frFR));
             else
                 strings.Add("null");
             foreach (SiBadgeControlData data in Data)
             {
                 strings.Add(data.ControlNumber.ToString());
-                strings.Add(data.PunchingTime.ToString(enUS));
+                strings.Add(data.PunchingTime.ToString(frFR));
             }
             return String.Join(",", strings.ToArray());
         }

@@ -350,14 +350,14 @@ namespace OLib
             {
                 disableGuiEventHandlers = true;
                 // Change category depending on age
-                int age;
+                int birthYear;
 
-                if (!Int32.TryParse(textBoxBirthYear.Text, out age))
+                if (!Int32.TryParse(textBoxBirthYear.Text, out birthYear))
                 {
-                    age = (Environment.Competition.Definition.Date.Year - 30);
+                    birthYear = (Environment.Competition.Definition.Date.Year - 30);
                 }
 
-                comboBoxRaceCategory.SelectedItem = Runner.GetCategory(age,
+                comboBoxRaceCategory.SelectedItem = Runner.GetCategory(birthYear,
                     (Runner.RunnerSex)(radioButtonFemale.Checked ? 1 : 0));
 
                 disableGuiEventHandlers = false;

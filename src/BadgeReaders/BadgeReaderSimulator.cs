@@ -42,30 +42,29 @@ namespace OLib.BadgeReaders
         {
             if (index < badgeDataList.Count)
             {
-                string path = badgeDataList[index++];
+                string line = badgeDataList[index++];
 
                 if (BadgeNumberReadEvent != null)
                 {
-                    string[] splittedPath = path.Split(",".ToCharArray());
+                    string[] splittedLine = line.Split(",".ToCharArray());
                     int badgeNumber = 0;
                     // A bare number is the badge itself. Otherwise the fourth field is used with
                     // quotes removed, e.g. "X","0","0","12345",... gives 12345.
-                    if (splittedPath.Count() == 1)
-                        badgeNumber = int.Parse(splittedPath[0]);
+                    if (splittedLine.Count() == 1)
+                        badgeNumber = int.Parse(splittedLine[0]);
                     else
-                        badgeNumber = int.Parse(splittedPath[3].Replace("\"", ""));
+                        badgeNumber = int.Parse(splittedLine[3].Replace("\"", ""));
                     BadgeNumberReadEvent(badgeNumber, DateTime.Now);
-                    StringBuilder bu = SerialPortEmitReader.BuildResult(badgeNumber, DateTime.Now);
+                    StringBuilder resultLine = SerialPortEmitReader.BuildResult(badgeNumber, DateTime.Now);
                     
                     // The log is written only when the badge-number event has a subscriber.
                     if( LogFile != null )
-                        File.AppendAllText(LogFile, bu.ToString() + System.Environment.NewLine);
+                        File.AppendAllText(LogFile, resultLine.ToString() + System.Environment.NewLine);
 
                 }
                 if (FullDataReadEvent != null)
                 {
-                    RunnerCourseBadgeData rawEmitData = new RunnerCourseSiBadgeData(path);
-                    FullDataReadEvent(rawEmitData);
+                    FullDataReadEvent(new RunnerCourseSiBadgeData(line));
                 }
             }
         }

@@ -128,7 +128,7 @@ namespace OLib.BadgeReaders
                 _axSiComm.BeepIfCardReady();
 
                 // To avoid spending our time detecting changes on holes,
-                // we wait until no more badges are read for 1 second to "valide" it.
+                // we wait until no more badges are read for 10 seconds to validate it.
 
                 if (_lastBadgeSignaled == null || AreDifferentEnough(_lastBadgeSignaled, data))
                 {
