@@ -101,8 +101,7 @@ namespace OLib
 			if (other == null)
 				return 0;
 
-			int diff = TimeSinceInit - (other as EmitBadgeControlData).TimeSinceInit;
-			return diff;
+			return TimeSinceInit - (other as EmitBadgeControlData).TimeSinceInit;
 		}
 
         public override string ToString()
@@ -152,8 +151,7 @@ namespace OLib
         /// </summary>
         public override int GetTimeSinceControl(BadgeControlData other)
         {
-            int diff = (int)(PunchingTime - (other as SiBadgeControlData).PunchingTime).TotalSeconds;
-            return diff;
+            return (int)(PunchingTime - (other as SiBadgeControlData).PunchingTime).TotalSeconds;
         }
 
         public override string ToString()

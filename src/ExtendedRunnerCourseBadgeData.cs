@@ -178,7 +178,7 @@ namespace OLib
             if (Runner != null)
             {
                 outputString.WriteLine(Runner.BibNumber + " " + Runner.FirstName + " " + Runner.LastName + " - " + Runner.RealCategory);
-                double avg = (double)GetRunningTime().TotalSeconds / Course.TotalLengthInKM;
+                double avg = GetRunningTime().TotalSeconds / Course.TotalLengthInKM;
                 if (avg < 0)
                     avg = 0;
                 TimeSpan avgSpan = new TimeSpan((long)(avg * 10000000));
@@ -436,8 +436,7 @@ namespace OLib
                 for (int i = Data.Count - 1; i >= 0; --i)
                 {
                     SiBadgeControlData data = Data[i] as SiBadgeControlData;
-                    (Data[i] as SiBadgeControlData).PunchingTime = new DateTime(lastEventTime.Date.Year, lastEventTime.Date.Month, lastEventTime.Date.Day, data.PunchingTime.Hour, data.PunchingTime.Minute, data.PunchingTime.Second);
-                    data = Data[i] as SiBadgeControlData;
+                    data.PunchingTime = new DateTime(lastEventTime.Date.Year, lastEventTime.Date.Month, lastEventTime.Date.Day, data.PunchingTime.Hour, data.PunchingTime.Minute, data.PunchingTime.Second);
                     TimeSpan timeToPrevious = lastEventTime.TimeOfDay - data.PunchingTime.TimeOfDay;
                     if (timeToPrevious.TotalSeconds <= -6 * 3600)
                     {
@@ -458,8 +457,7 @@ namespace OLib
                 for (int i = 0; i < Data.Count; ++i)
                 {
                     SiBadgeControlData data = Data[i] as SiBadgeControlData;
-                    (Data[i] as SiBadgeControlData).PunchingTime = new DateTime(lastEventTime.Date.Year, lastEventTime.Date.Month, lastEventTime.Date.Day, data.PunchingTime.Hour, data.PunchingTime.Minute, data.PunchingTime.Second);
-                    data = Data[i] as SiBadgeControlData;
+                    data.PunchingTime = new DateTime(lastEventTime.Date.Year, lastEventTime.Date.Month, lastEventTime.Date.Day, data.PunchingTime.Hour, data.PunchingTime.Minute, data.PunchingTime.Second);
                     TimeSpan timeToPrevious = data.PunchingTime.TimeOfDay - lastEventTime.TimeOfDay;
                     if (timeToPrevious.TotalSeconds <= -6 * 3600)
                     {

@@ -153,8 +153,6 @@ namespace OLib
 		public void PrintToFile(string filename)
 		{
             // extract the resources to the directory
-			System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceNames()[0] = null;
-
             using (var stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("OLib.resources.style.css"))
             using (var sr = new StreamReader(stream))
                 File.WriteAllText(Path.Combine(Path.GetDirectoryName(filename), "style.css"), sr.ReadToEnd());

@@ -45,7 +45,7 @@ namespace OLib
                     return new TimeSpan(0L);
                 if (IsClassified == false)
                     return new TimeSpan(0L);
-                double avg = (double)ResultItem.RunningTime.TotalSeconds / ResultItem.BadgeData.Course.TotalLengthInKM;
+                double avg = ResultItem.RunningTime.TotalSeconds / ResultItem.BadgeData.Course.TotalLengthInKM;
                 return new TimeSpan((long)(avg * 10000000));
             }
        }

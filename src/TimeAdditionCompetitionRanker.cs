@@ -149,10 +149,8 @@ namespace OLib
                 if (nbx != nby) {
                     return nby.CompareTo (nbx); // compare le nb items
                 }
-                var ts1 = xt.RunningTime;
-                var ts2 = yt.RunningTime;
                 // si nbx == nby
-                return ts1.CompareTo (ts2); // sinon compare les temps
+                return xt.RunningTime.CompareTo (yt.RunningTime); // sinon compare les temps
             } else if (xt.IsClassified) {
                 return -1;
             } else {

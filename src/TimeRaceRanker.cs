@@ -64,11 +64,7 @@ namespace OLib
         public static int Sorter (IRankingItem a, IRankingItem b)
         {
             if (a.IsClassified && b.IsClassified) {
-                var r1 = (a as RaceTimeRankingItem);
-                var r2 = (b as RaceTimeRankingItem);
-                var ts1 = r1.RunningTime;
-                var ts2 = r2.RunningTime;
-                return ts1.CompareTo (ts2);
+                return (a as RaceTimeRankingItem).RunningTime.CompareTo ((b as RaceTimeRankingItem).RunningTime);
             } else if (a.IsClassified) {
                 return -1;
             } else {

@@ -160,8 +160,7 @@ namespace OLib.BadgeReaders
                 {
                     if (LogFile != null)
                         File.AppendAllText(LogFile, rawData + System.Environment.NewLine);
-                    RunnerCourseBadgeData rawEmitData = new RunnerCourseEmitBadgeData(rawData);
-                    FullDataReadEvent(rawEmitData);
+                    FullDataReadEvent(new RunnerCourseEmitBadgeData(rawData));
                 }
                 _previousBadgeNumberFullReadEvent = _currentBadgeNumber;
             }
@@ -178,8 +177,7 @@ namespace OLib.BadgeReaders
             int[] firstTable = new int[] { 13, 12, 15, 14, 9, 8, 11, 10, 5, 4, 7, 6, 1, 0, 3, 2 };
             int[] secondTable = new int[] { 15, 14, 13, 12, 11, 10, 9, 8, 7, 6, 5, 4, 3, 2, 1, 0 };
 
-            int result = (firstTable[(c & 0xF0) >> 4] << 4) | secondTable[c & 0xF];
-            return result;
+            return (firstTable[(c & 0xF0) >> 4] << 4) | secondTable[c & 0xF];
         }
         /// <summary>
         /// Switches to the given field and starts its chunk with the byte that completed the

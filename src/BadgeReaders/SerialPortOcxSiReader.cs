@@ -39,12 +39,12 @@ namespace OLib.BadgeReaders
             _axSiComm = axSiComm;
             // The port name must be "COM" followed by a number, e.g. "COM3" gives 3. Anything else
             // makes int.Parse throw.
-            object comOpenPara = (object) int.Parse(portName.Replace("COM", ""));
-            object comBaudPara = (object) 38400;
+            object comOpenPara = int.Parse(portName.Replace("COM", ""));
+            object comBaudPara = 38400;
             _axSiComm.Initialize(ref comOpenPara, ref comBaudPara, ms_Type.Preset_38400, "");
 
 
-            object setModeToDirect = (object) 1;
+            object setModeToDirect = 1;
             _axSiComm.SetModeDirect();
             _axSiComm.BeepIfStationReady(ref setModeToDirect);
         }
