@@ -181,7 +181,7 @@ namespace OLib
                 double avg = GetRunningTime().TotalSeconds / Course.TotalLengthInKM;
                 if (avg < 0)
                     avg = 0;
-                TimeSpan avgSpan = new TimeSpan((long)(avg * 10000000));
+                TimeSpan avgSpan = new TimeSpan((long)(avg * TimeSpan.TicksPerSecond));
                 DateTime avgDate = new DateTime(avgSpan.Ticks);
                 outputString.WriteLine(GetRunningTime() + " - " + Course.TotalLengthInKM * 1000 + " m - " + avgDate.ToString("m:ss") + "/km");
                 if (CourseIsValid)
@@ -214,7 +214,7 @@ namespace OLib
                 firstControlIndex = ((int)StartLineControlPosition) + 1;
             for (int c = firstControlIndex; c < splitData.Count; ++c)
             {
-                long correctedTimeFromPreviousControl = splitData[c].TimeFromPreviousControl * 10000000L;
+                long correctedTimeFromPreviousControl = splitData[c].TimeFromPreviousControl * TimeSpan.TicksPerSecond;
                 TimeSpan splitTime = new TimeSpan(correctedTimeFromPreviousControl);
                 cumulTime += splitTime;
                 string cumulTimeString = "       -";
@@ -236,7 +236,7 @@ namespace OLib
                     cumulLength += splitData[c].LengthFromPreviousControlInMeters;
                     double avg = splitData[c].TimeFromPreviousCorrectControl / ((double)splitData[c].LengthFromPreviousControlInMeters / 1000);
                     avg = Math.Max(0, avg);
-                    TimeSpan avgSpan = new TimeSpan((long)(avg * 10000000));
+                    TimeSpan avgSpan = new TimeSpan((long)(avg * TimeSpan.TicksPerSecond));
                     DateTime avgDate = new DateTime(avgSpan.Ticks);
                     if (PrintExtendedSplits)
                     {
@@ -489,7 +489,7 @@ namespace OLib
                 }
                 if (ArrivalTime != null) // Valid time
                 {
-                    // 3 - Final split
+                    // Final split
                     SiBadgeControlData lastSplit = new SiBadgeControlData(0, (DateTime)ArrivalTime);
                     lastSplit.IsCorrectControl = true;
                     lastSplit.TimeFromPreviousControl = (int)(lastSplit.PunchingTime - previousControlTime).TotalSeconds;

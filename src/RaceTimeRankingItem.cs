@@ -46,7 +46,7 @@ namespace OLib
                 if (IsClassified == false)
                     return new TimeSpan(0L);
                 double avg = ResultItem.RunningTime.TotalSeconds / ResultItem.BadgeData.Course.TotalLengthInKM;
-                return new TimeSpan((long)(avg * 10000000));
+                return new TimeSpan((long)(avg * TimeSpan.TicksPerSecond));
             }
        }
         public virtual string RankingKeyToString

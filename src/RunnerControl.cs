@@ -358,7 +358,7 @@ namespace OLib
                 }
 
                 comboBoxRaceCategory.SelectedItem = Runner.GetCategory(birthYear,
-                    (Runner.RunnerSex)(radioButtonFemale.Checked ? 1 : 0));
+                    radioButtonFemale.Checked ? Runner.RunnerSex.F : Runner.RunnerSex.M);
 
                 disableGuiEventHandlers = false;
             }
