@@ -5,7 +5,7 @@ namespace OLib
 {
     public class TimeRaceRanker : IRaceRanker
     {
-        #region IRankerAlgorithm implementation
+        #region RaceRankerType
 
         public RaceRankerType Type
         {
